@@ -1,0 +1,58 @@
+using System.IO;
+using System.Runtime.Serialization;
+using SnapEDASearch.Properties;
+
+namespace SnapEDASearch
+{
+    internal class SerializationHelper<T>
+    {
+        /// <summary>
+        /// function to serialize user inforation to a file
+        /// </summary>
+        internal bool Serialize(T objectToSerialize, string folder, string fileName)
+        {
+            // Any I/O or serialization error reports false instead of throwing.
+            try
+            {
+                // FileMode.Create truncates an existing file, so no longer old content trails the
+                // new data.
+                using (var fs = new FileStream(Path.Combine(folder, fileName), System.IO.FileMode.Create))
+                {
+                    var serializer = new DataContractSerializer(typeof(T));
+                    serializer.WriteObject(fs, objectToSerialize);
+                }
+            }
+            catch { return false; }
+
+            return true;
+        }
+
+        /// <summary>
+        /// function to deserialize user heristory stroed in the file
+        /// </summary>
+        internal T Deserialize(string folder, string fileName)
+        {
+            // default(T) is null for reference types; callers get it when nothing is read.
+            T objectToDeserilize = default(T);
+            try
+            {
+                if (File.Exists(Path.Combine(Path.GetTempPath(), Resources.UserInformationSerializationFileName)))
+                {
+                    // FileMode.Open throws if this file is absent; the catch below turns that into
+                    // default(T).
+                    using (FileStream fs = new FileStream(Path.Combine(folder, fileName), FileMode.Open))
+                    {
+                        var serializer = new DataContractSerializer(typeof(T));
+                        objectToDeserilize = (T)serializer.ReadObject(fs);
+                    }
+                }
+            }
+            catch
+            {
+                objectToDeserilize = default(T);
+                return objectToDeserilize;
+            }
+            return objectToDeserilize;
+        }
+    }
+}
