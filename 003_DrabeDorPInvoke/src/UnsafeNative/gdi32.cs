@@ -1,4 +1,4 @@
-using DrabeDor.PInvoke.UnsafeNative.Structures;
+using static DrabeDor.PInvoke.UnsafeNative.Structures;
 using System.Runtime.InteropServices;
 
 namespace DrabeDor.PInvoke.UnsafeNative

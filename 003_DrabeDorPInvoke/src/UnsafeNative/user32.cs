@@ -1,5 +1,5 @@
 using System.Runtime.InteropServices;
-using DrabeDor.PInvoke.UnsafeNative.Structures;
+using static DrabeDor.PInvoke.UnsafeNative.Structures;
 
 namespace DrabeDor.PInvoke.UnsafeNative
 {
