@@ -454,7 +454,7 @@ namespace DrabeDor.PInvoke.SafeNative
 			try
 			{
 				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-				int num = intPtr.ToInt32();
+				long num = intPtr.ToInt64();
 				int num2 = numerOfStrings - 1;
 				// The native query runs again on every pass, and result keeps the value from the
 				// last call. With numerOfStrings of 0 the loop never runs, so result stays 0 and
@@ -464,8 +464,9 @@ namespace DrabeDor.PInvoke.SafeNative
 					result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, intPtr, lpDevMode);
 					// Slot i starts at byte i * stringSize, so 3 slots of 64 start at 0, 64 and
 					// 128. Each read stops at the first NUL and is padded back to stringSize, so
-					// the output stays fixed-width: 3 * 64 = 192 characters. The checked
-					// arithmetic throws OverflowException instead of wrapping the address.
+					// the output stays fixed-width: 3 * 64 = 192 characters. The address is kept
+					// whole in 64 bits, and the checked arithmetic throws OverflowException
+					// instead of wrapping it.
 					stringBuilder.Append(Marshal.PtrToStringAnsi(new IntPtr(checked(num + checked(i * stringSize)))).PadRight(stringSize, Strings.Chr(0)));
 				}
 				lpOutput = stringBuilder.ToString();
