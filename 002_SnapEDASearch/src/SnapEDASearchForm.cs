@@ -153,7 +153,7 @@ namespace SnapEDASearch
     {
       try
       {
-        MainWebBrowser.Enabled = false;
+        ((Control)MainWebBrowser).Enabled = false;
 
         RefreshLayoutForm(SearchOnlyScreenWidth, -LabelOffset);
 
@@ -189,7 +189,7 @@ namespace SnapEDASearch
       }
       finally
       {
-        MainWebBrowser.Enabled = true;
+        ((Control)MainWebBrowser).Enabled = true;
       }
     }
 

@@ -1,0 +1,8 @@
+namespace SnapEDASearch
+{
+  public enum SearchType
+  {
+    Symbol,
+    Footprint
+  }
+}
