@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using EagleImporter;
+using SnapEDAAPI;
 using SnapEDAAPI.Model;
 using SnapEDASearch;
 using SnapEDASearch.Properties;
@@ -171,6 +173,47 @@ namespace Tests
         }
         Assert.Equal(string.Format(Resources.DatasheetNotAvailableMessage, "symbol"), message);
       });
+    }
+
+    [Fact]
+    public void DownloadImportsThePartsEagleFiles()
+    {
+      UserInformation user = RESTfulAPICalls.Login("demo", "demo1234").Result;
+      Run(form =>
+      {
+        form.InitializeUser(user);
+        Search(form, "NE555DR", "1");
+        form.SelectRow(1);
+        var messages = new List<string>();
+        using (OnDialog(dialog => messages.Add(MessageBoxText(dialog, messages.Count == 0 ? DialogResult.OK : DialogResult.No))))
+        {
+          form.Download();
+          Until(() => messages.Count == 2);
+        }
+
+        Assert.Equal(new[] { ("NE555DR", "Schematic", false), ("NE555DR", "PCB", false) }, form.ImportedElements);
+        Assert.Equal(new[] { "NE555DR (Schematic): imported" + Environment.NewLine + "NE555DR (PCB): imported", Resources.DownloadNextStepMessage }, messages);
+      }, () => new SnapEDASearchForm(SearchType.Symbol, new EagleXMLFileImporter()));
+    }
+
+    [Fact]
+    public void DownloadOfAPartWithoutTheModelStopsBeforeAnyRequest()
+    {
+      // Signed out: anything past the check would ask for a sign-in.
+      foreach ((SearchType searchType, string part, string model) in new[] { (SearchType.Symbol, "61300211121", "symbol"), (SearchType.Footprint, "LM358DR", "footprint") })
+      {
+        Run(form =>
+        {
+          Search(form, part, "1");
+          form.SelectRow(1);
+          var messages = new List<string>();
+          using (OnDialog(dialog => messages.Add(MessageBoxText(dialog, DialogResult.OK))))
+          {
+            form.Download();
+          }
+          Assert.Equal(new[] { string.Format(Resources.DownloadPartNotAvailableMessage, model) }, messages);
+        }, () => new SnapEDASearchForm(searchType, new EagleXMLFileImporter()));
+      }
     }
 
     [Fact]

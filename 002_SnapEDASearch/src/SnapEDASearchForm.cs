@@ -54,7 +54,7 @@ namespace SnapEDASearch
       }
     }
 
-    public List<(string ElementName, string LibraryName, bool Imported)> ImportedElements = new List<(string ElementName, string LibraryName, bool Imported)>();
+    public List<(string ElementName, string SchematicOrPcb, bool notSupported)> ImportedElements = new List<(string ElementName, string SchematicOrPcb, bool notSupported)>();
 
     private const int FullScreenWidth = 1460;
     private const int SearchOnlyScreenWidth = 900;
@@ -243,7 +243,7 @@ namespace SnapEDASearch
                 //Intentionally empty
               }
 
-              if (ImportedElements.Where(item => item.Imported == true).Count() > 0)
+              if (ImportedElements.Where(item => item.notSupported == false).Count() > 0)
               {
                 DetailWebBrowser.DocumentText = SnapEDAPageGenerator.GenerateDownloadCompletePage();
 
