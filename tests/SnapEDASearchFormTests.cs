@@ -5,14 +5,11 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using EagleImporter;
-using SnapEDAAPI;
 using SnapEDAAPI.Model;
 using SnapEDASearch;
 using SnapEDASearch.Properties;
 using Xunit;
 using static Tests.FormHost;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
@@ -178,10 +175,9 @@ namespace Tests
     [Fact]
     public void DownloadImportsThePartsEagleFiles()
     {
-      UserInformation user = RESTfulAPICalls.Login("demo", "demo1234").Result;
       Run(form =>
       {
-        form.InitializeUser(user);
+        SignIn(form, "demo1234");
         Search(form, "NE555DR", "1");
         form.SelectRow(1);
         var messages = new List<string>();
