@@ -45,6 +45,9 @@ namespace SnapEDAServer
       Thread.Sleep(Timeout.Infinite);
     }
 
+    /// <summary>
+    /// Requests are answered one at a time, on one thread.
+    /// </summary>
     public void Start()
     {
       listener.Start();
@@ -139,22 +142,16 @@ namespace SnapEDAServer
         return new { status = "invalid", message = "The user name or password is not right." };
       }
       string token = Guid.NewGuid().ToString("N");
-      lock (tokens)
-      {
-        tokens.Add(token);
-      }
+      tokens.Add(token);
       return new { username, status = "logged_in", token, creation_date = DateTime.Now };
     }
 
     private object Download(string partNumber, string token, ref int status)
     {
-      lock (tokens)
+      if (token == null || !tokens.Contains(token))
       {
-        if (token == null || !tokens.Contains(token))
-        {
-          status = 401;
-          return new { message = "Log in to download parts." };
-        }
+        status = 401;
+        return new { message = "Log in to download parts." };
       }
       if (!File.Exists(Library(partNumber)))
       {
