@@ -31,6 +31,7 @@ namespace Tests
             var deviceset = Parse(DevicesetXml, true).Single();
 
             Assert.Equal(("OPAMP", "U", "Dual op amp"), (deviceset.Name, deviceset.Prefix, deviceset.Description));
+            Assert.Equal("Dual op amp", Parse(DevicesetXml.Replace("</devices>", "</devices><spice><model name=\"LM358\">XU1 1 2 3 LM358</model></spice>"), true).Single().Description);
             Assert.Equal(new[] { ("A", "OPAMP", 0.0, 5.08), ("B", "OPAMP", 0.0, -5.08) }, deviceset.Gates.Select(g => (g.Name, g.Symbol, g.X, g.Y)));
             var device = deviceset.Devices.Single();
             Assert.Equal(("D", "SO8"), (device.Name, device.Package));

@@ -8,6 +8,7 @@ namespace Tests
 {
 	public class PInvokeTests
 	{
+		private const int DC_BINNAMES = 12;
 		private const int DC_PAPERNAMES = 16;
 
 		[Fact]
@@ -62,6 +63,11 @@ namespace Tests
 			output = new string(' ', 3 * 64);
 			Assert.Equal(3, winspool.DeviceCapabilitiesMultipleStringReading(ref device, ref port, DC_PAPERNAMES, ref output, 0, 3, 64));
 			Assert.Equal("Letter".PadRight(64, '\0') + "Legal".PadRight(64, '\0') + "A4".PadRight(64, '\0'), output);
+
+			// A name that fills its slot has no NUL of its own there.
+			output = new string(' ', 3 * 24);
+			Assert.Equal(3, winspool.DeviceCapabilitiesMultipleStringReading(ref device, ref port, DC_BINNAMES, ref output, 0, 3, 24));
+			Assert.Equal("Automatically Select".PadRight(24, '\0') + "Envelope Feeder (Manual)" + "Manual Feed".PadRight(24, '\0'), output);
 
 			output = new string(' ', 64);
 			Assert.Equal(0, winspool.DeviceCapabilitiesMultipleStringReading(ref device, ref port, DC_PAPERNAMES, ref output, 0, 0, 64));

@@ -59,6 +59,7 @@ namespace SnapEDASearch
     private const int FullScreenWidth = 1460;
     private const int SearchOnlyScreenWidth = 900;
     private const int LabelOffset = 282;
+    private int LabelsXOffset;
 
     private const string LogInText = "Log In";
     private const string LogoutText = "Logout";
@@ -145,7 +146,11 @@ namespace SnapEDASearch
       if (Width != formWidth)
       {
         SetWindowWidth(formWidth);
-        RelocateLabels(labelsXOffset);
+        if (labelsXOffset != LabelsXOffset)
+        {
+          RelocateLabels(labelsXOffset);
+          LabelsXOffset = labelsXOffset;
+        }
       }
     }
 
@@ -227,6 +232,7 @@ namespace SnapEDASearch
 
               ZipFile.ExtractToDirectory(filePath, extractionPath);
 
+              ImportedElements.Clear();
               foreach (string file in Directory.GetFiles(extractionPath, Properties.Resources.EagleFilePattern, SearchOption.AllDirectories))
               {
                 EagleXMLFileImporter.ProcessEagleXMLFile(file);
@@ -348,7 +354,7 @@ namespace SnapEDASearch
             }
             priceLists += string.Format(@"
         <option value = ""{0}"" {1}>{2}</option>
-      ", i, i == index ? "selected" : string.Empty, sellerName) + " ";
+      ", i, i == index ? "selected" : string.Empty, System.Web.HttpUtility.HtmlEncode(sellerName)) + " ";
           }
           priceLists = string.Format(@"
         <select class=""comboBox"" name=""select"" id=""select"" onchange=""return select_click(event)"">
@@ -364,7 +370,7 @@ namespace SnapEDASearch
                           <td class=""part"" > {0}</td>
                           <td class=""average-price"" >{1}</td>
                       </tr>
-      ", new object[] { priceObj[0], priceObj[1] }) + " ";
+      ", new object[] { System.Web.HttpUtility.HtmlEncode(priceObj[0]), System.Web.HttpUtility.HtmlEncode(priceObj[1]) }) + " ";
           }
           priceListsPrices = string.Format(@"
                     <tbody>
@@ -378,7 +384,8 @@ namespace SnapEDASearch
                           </td>
                       </tr>
                   </tbody>
-      ", priceListsPrices, priceListsOffers.Offers[index].Product_url);
+      ", priceListsPrices, Uri.TryCreate(priceListsOffers.Offers[index].Product_url, UriKind.Absolute, out Uri productUri)
+        && (productUri.Scheme == Uri.UriSchemeHttp || productUri.Scheme == Uri.UriSchemeHttps) ? System.Web.HttpUtility.HtmlAttributeEncode(productUri.AbsoluteUri) : string.Empty);
 
           PriceWebBrowser.DocumentText = SnapEDAPageGenerator.GeneratePriceListPage(
           priceLists,

@@ -204,7 +204,7 @@ ANSWER(RegSetValueA, 0)
    and its paper sizes as points in tenths of a millimetre. */
 static const char *paperNames[] = { "Letter", "Legal", "A4" };
 static const POINT paperSizes[] = { { 2159, 2794 }, { 2159, 3556 }, { 2100, 2970 } };
-static const char *binNames[] = { "Automatically Select", "Manual Feed" };
+static const char *binNames[] = { "Automatically Select", "Envelope Feeder (Manual)", "Manual Feed" };
 
 static int WriteNames(char *output, const char **names, int count, int slot)
 {
@@ -213,7 +213,7 @@ static int WriteNames(char *output, const char **names, int count, int slot)
 	return count;
 }
 
-int DeviceCapabilitiesA(const char *device, const char *port, int capability, void *output, int devMode)
+int DeviceCapabilitiesA(const char *device, const char *port, int capability, void *output, const void *devMode)
 {
 	switch (capability) {
 	case 3: /* DC_PAPERSIZE */
@@ -221,7 +221,7 @@ int DeviceCapabilitiesA(const char *device, const char *port, int capability, vo
 			memcpy(output, paperSizes, sizeof paperSizes);
 		return 3;
 	case 12: /* DC_BINNAMES */
-		return WriteNames(output, binNames, 2, 24);
+		return WriteNames(output, binNames, 3, 24);
 	case 16: /* DC_PAPERNAMES */
 		return WriteNames(output, paperNames, 3, 64);
 	}

@@ -96,7 +96,7 @@ namespace Eagle
                     switch (element.Name.ToString())
                     {
                         case DevicesetDescription:
-                            deviceset.Description = xElement.Value;
+                            deviceset.Description = element.Value;
                             break;
                         case DevicesetGates:
                             // Descendants finds gate elements at any depth below gates, not only

@@ -407,7 +407,7 @@ namespace DrabeDor.PInvoke.SafeNative
 			try
 			{
 				IntPtr lpOutput2 = gCHandle.AddrOfPinnedObject();
-				result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, lpOutput2, lpDevMode);
+				result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, lpOutput2, new IntPtr(lpDevMode));
 			}
 			finally
 			{
@@ -429,7 +429,7 @@ namespace DrabeDor.PInvoke.SafeNative
 			IntPtr intPtr = ((!string.IsNullOrEmpty(lpOutput)) ? Marshal.StringToHGlobalAnsi(lpOutput) : IntPtr.Zero);
 			try
 			{
-				result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, intPtr, lpDevMode);
+				result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, intPtr, new IntPtr(lpDevMode));
 				// On the null-pointer path PtrToStringAnsi returns null, so lpOutput comes back
 				// null. Otherwise it is read up to the first NUL.
 				lpOutput = Marshal.PtrToStringAnsi(intPtr);
@@ -461,13 +461,14 @@ namespace DrabeDor.PInvoke.SafeNative
 				// lpOutput becomes empty.
 				for (int i = 0; i <= num2; i = checked(i + 1))
 				{
-					result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, intPtr, lpDevMode);
+					result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, intPtr, new IntPtr(lpDevMode));
 					// Slot i starts at byte i * stringSize, so 3 slots of 64 start at 0, 64 and
-					// 128. Each read stops at the first NUL and is padded back to stringSize, so
+					// 128. Each read takes its slot's stringSize bytes, stops at the first NUL in
+					// them (a name that fills its slot has none) and is padded back to stringSize, so
 					// the output stays fixed-width: 3 * 64 = 192 characters. The address is kept
 					// whole in 64 bits, and the checked arithmetic throws OverflowException
 					// instead of wrapping it.
-					stringBuilder.Append(Marshal.PtrToStringAnsi(new IntPtr(checked(num + checked(i * stringSize)))).PadRight(stringSize, Strings.Chr(0)));
+					stringBuilder.Append(Marshal.PtrToStringAnsi(new IntPtr(checked(num + checked(i * stringSize))), stringSize).Split(Strings.Chr(0))[0].PadRight(stringSize, Strings.Chr(0)));
 				}
 				lpOutput = stringBuilder.ToString();
 			}

@@ -11,6 +11,6 @@ namespace DrabeDor.PInvoke.UnsafeNative
 		/// buffer of that size and call again.
 		/// </summary>
 		[DllImport("winspool.drv", EntryPoint = "DeviceCapabilitiesA", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
-		public static extern int DeviceCapabilities([MarshalAs(UnmanagedType.VBByRefStr)] ref string lpsDeviceName, [MarshalAs(UnmanagedType.VBByRefStr)] ref string lpPort, int iIndex, IntPtr lpOutput, int lpDevMode);
+		public static extern int DeviceCapabilities([MarshalAs(UnmanagedType.VBByRefStr)] ref string lpsDeviceName, [MarshalAs(UnmanagedType.VBByRefStr)] ref string lpPort, int iIndex, IntPtr lpOutput, IntPtr lpDevMode);
 	}
 }
