@@ -1,5 +1,5 @@
 // Stand-in for the SnapEDA web service, which can't be had here: an HttpListener on the base URI
-// that 002_SnapEDASearch's App.config names, answering every call that RESTfulAPICalls makes from
+// that SnapEDASearch's App.config names, answering every call that RESTfulAPICalls makes from
 // data.json and the Eagle libraries in lbr/ beside it. Search, price offers and downloads work on
 // that data; sign-in accepts only the user and password pairs of data.json, and downloads only
 // for a token that this server issued.
