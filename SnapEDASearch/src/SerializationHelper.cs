@@ -7,7 +7,7 @@ namespace SnapEDASearch
     internal class SerializationHelper<T>
     {
         /// <summary>
-        /// function to serialize user inforation to a file
+        /// function to serialize user information to a file
         /// </summary>
         internal bool Serialize(T objectToSerialize, string folder, string fileName)
         {
@@ -28,12 +28,12 @@ namespace SnapEDASearch
         }
 
         /// <summary>
-        /// function to deserialize user heristory stroed in the file
+        /// function to deserialize user information stored in the file
         /// </summary>
         internal T Deserialize(string folder, string fileName)
         {
             // default(T) is null for reference types; callers get it when nothing is read.
-            T objectToDeserilize = default(T);
+            T objectToDeserialize = default(T);
             try
             {
                 if (File.Exists(Path.Combine(Path.GetTempPath(), Resources.UserInformationSerializationFileName)))
@@ -43,16 +43,16 @@ namespace SnapEDASearch
                     using (FileStream fs = new FileStream(Path.Combine(folder, fileName), FileMode.Open))
                     {
                         var serializer = new DataContractSerializer(typeof(T));
-                        objectToDeserilize = (T)serializer.ReadObject(fs);
+                        objectToDeserialize = (T)serializer.ReadObject(fs);
                     }
                 }
             }
             catch
             {
-                objectToDeserilize = default(T);
-                return objectToDeserilize;
+                objectToDeserialize = default(T);
+                return objectToDeserialize;
             }
-            return objectToDeserilize;
+            return objectToDeserialize;
         }
     }
 }

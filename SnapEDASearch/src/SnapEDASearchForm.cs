@@ -43,14 +43,14 @@ namespace SnapEDASearch
     public double TokenExpirationInDays
     {
       get {
-        double tokenExpirationIndDays;
+        double tokenExpirationInDays;
         try {
-          tokenExpirationIndDays = double.Parse(ConfigurationManager.AppSettings[Properties.Resources.SnapEDATokenExpirationInDaysKey]);
+          tokenExpirationInDays = double.Parse(ConfigurationManager.AppSettings[Properties.Resources.SnapEDATokenExpirationInDaysKey]);
         }
         catch {
-          tokenExpirationIndDays = 14;
+          tokenExpirationInDays = 14;
         }
-        return tokenExpirationIndDays;
+        return tokenExpirationInDays;
       }
     }
 
@@ -168,11 +168,11 @@ namespace SnapEDASearch
 
         if (PagesCache.ContainsKey((query, pageNumber)))
         {
-          @searchResult = PagesCache[(query, pageNumber)];
+          searchResult = PagesCache[(query, pageNumber)];
         }
         else
         {
-          @searchResult = await RESTfulAPICalls.PaginatedSearch(System.Web.HttpUtility.UrlEncode(query), pageNumber);
+          searchResult = await RESTfulAPICalls.PaginatedSearch(System.Web.HttpUtility.UrlEncode(query), pageNumber);
 
           if (searchResult.Hits > 0)
           {

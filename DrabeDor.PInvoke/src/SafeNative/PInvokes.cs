@@ -59,9 +59,9 @@ namespace DrabeDor.PInvoke.SafeNative
 			return UnsafeNative.gdi32.CreateEnhMetaFile(hdcRef, ref lpFileName, ref lpRect, ref lpDescription);
 		}
 
-		public static int CreateFont(int H, int W, int E, int O, int W_Renamed, int I, int u, int S, int C, int OP, int CP, int Q, int PAF, ref string F)
+		public static int CreateFont(int nHeight, int nWidth, int nEscapement, int nOrientation, int fnWeight, int fdwItalic, int fdwUnderline, int fdwStrikeOut, int fdwCharSet, int fdwOutputPrecision, int fdwClipPrecision, int fdwQuality, int fdwPitchAndFamily, ref string lpszFace)
 		{
-			return UnsafeNative.gdi32.CreateFont(H, W, E, O, W_Renamed, I, u, S, C, OP, CP, Q, PAF, ref F);
+			return UnsafeNative.gdi32.CreateFont(nHeight, nWidth, nEscapement, nOrientation, fnWeight, fdwItalic, fdwUnderline, fdwStrikeOut, fdwCharSet, fdwOutputPrecision, fdwClipPrecision, fdwQuality, fdwPitchAndFamily, ref lpszFace);
 		}
 
 		public static int CreatePen(int nPenStyle, int nWidth, int crColor)
@@ -264,9 +264,9 @@ namespace DrabeDor.PInvoke.SafeNative
 		/// The count passed is str.Length in characters, and a null str throws before any native
 		/// call is made.
 		/// </summary>
-		public static int DrawText(int _hdc, string str, ref UnsafeNative.Structures.RectDef rect, uint flags)
+		public static int DrawText(int hdc, string str, ref UnsafeNative.Structures.RectDef rect, uint flags)
 		{
-			return UnsafeNative.user32.DrawText(_hdc, str, str.Length, ref rect, flags);
+			return UnsafeNative.user32.DrawText(hdc, str, str.Length, ref rect, flags);
 		}
 
 		public static int CallWindowProc(int lpPrevWndFunc, int hwnd, int Msg, int wParam, int lParam)
@@ -403,15 +403,15 @@ namespace DrabeDor.PInvoke.SafeNative
 			// The array is pinned so the native call writes straight into it, and it must already
 			// be large enough for the requested capability. The pin is released in finally even if
 			// the call throws.
-			GCHandle gCHandle = GCHandle.Alloc(lpOutput, GCHandleType.Pinned);
+			GCHandle outputHandle = GCHandle.Alloc(lpOutput, GCHandleType.Pinned);
 			try
 			{
-				IntPtr lpOutput2 = gCHandle.AddrOfPinnedObject();
+				IntPtr lpOutput2 = outputHandle.AddrOfPinnedObject();
 				result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, lpOutput2, new IntPtr(lpDevMode));
 			}
 			finally
 			{
-				gCHandle.Free();
+				outputHandle.Free();
 			}
 			return result;
 		}
@@ -426,55 +426,55 @@ namespace DrabeDor.PInvoke.SafeNative
 			int result = 0;
 			// A null or empty lpOutput passes a null output pointer, which makes the native call
 			// report only the count it needs.
-			IntPtr intPtr = ((!string.IsNullOrEmpty(lpOutput)) ? Marshal.StringToHGlobalAnsi(lpOutput) : IntPtr.Zero);
+			IntPtr buffer = ((!string.IsNullOrEmpty(lpOutput)) ? Marshal.StringToHGlobalAnsi(lpOutput) : IntPtr.Zero);
 			try
 			{
-				result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, intPtr, new IntPtr(lpDevMode));
+				result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, buffer, new IntPtr(lpDevMode));
 				// On the null-pointer path PtrToStringAnsi returns null, so lpOutput comes back
 				// null. Otherwise it is read up to the first NUL.
-				lpOutput = Marshal.PtrToStringAnsi(intPtr);
+				lpOutput = Marshal.PtrToStringAnsi(buffer);
 			}
 			finally
 			{
 				// FreeHGlobal accepts IntPtr.Zero, so the count-only path needs no separate check.
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 			return result;
 		}
 
 		/// <summary>
-		/// lpOutput only sizes the native buffer, so it must already hold at least numerOfStrings *
+		/// lpOutput only sizes the native buffer, so it must already hold at least numberOfStrings *
 		/// stringSize characters. The native call fills that buffer with fixed-width slots of
 		/// stringSize bytes each.
 		/// </summary>
-		public static int DeviceCapabilitiesMultipleStringReading(ref string lpsDeviceName, ref string lpPort, int iIndex, ref string lpOutput, int lpDevMode, int numerOfStrings, int stringSize)
+		public static int DeviceCapabilitiesMultipleStringReading(ref string lpsDeviceName, ref string lpPort, int iIndex, ref string lpOutput, int lpDevMode, int numberOfStrings, int stringSize)
 		{
 			int result = 0;
-			IntPtr intPtr = Marshal.StringToHGlobalAnsi(lpOutput);
+			IntPtr buffer = Marshal.StringToHGlobalAnsi(lpOutput);
 			try
 			{
 				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-				long num = intPtr.ToInt64();
-				int num2 = numerOfStrings - 1;
+				long bufferAddress = buffer.ToInt64();
+				int num2 = numberOfStrings - 1;
 				// The native query runs again on every pass, and result keeps the value from the
-				// last call. With numerOfStrings of 0 the loop never runs, so result stays 0 and
+				// last call. With numberOfStrings of 0 the loop never runs, so result stays 0 and
 				// lpOutput becomes empty.
 				for (int i = 0; i <= num2; i = checked(i + 1))
 				{
-					result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, intPtr, new IntPtr(lpDevMode));
+					result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, buffer, new IntPtr(lpDevMode));
 					// Slot i starts at byte i * stringSize, so 3 slots of 64 start at 0, 64 and
 					// 128. Each read takes its slot's stringSize bytes, stops at the first NUL in
 					// them (a name that fills its slot has none) and is padded back to stringSize, so
 					// the output stays fixed-width: 3 * 64 = 192 characters. The address is kept
 					// whole in 64 bits, and the checked arithmetic throws OverflowException
 					// instead of wrapping it.
-					stringBuilder.Append(Marshal.PtrToStringAnsi(new IntPtr(checked(num + checked(i * stringSize))), stringSize).Split(Strings.Chr(0))[0].PadRight(stringSize, Strings.Chr(0)));
+					stringBuilder.Append(Marshal.PtrToStringAnsi(new IntPtr(checked(bufferAddress + checked(i * stringSize))), stringSize).Split(Strings.Chr(0))[0].PadRight(stringSize, Strings.Chr(0)));
 				}
 				lpOutput = stringBuilder.ToString();
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(buffer);
 			}
 			return result;
 		}

@@ -35,7 +35,7 @@ namespace DrabeDor.PInvoke.UnsafeNative
 		/// quality, pitch-and-family, then the face name.
 		/// </summary>
 		[DllImport("gdi32.dll", EntryPoint = "CreateFontA", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
-		public static extern int CreateFont(int H, int W, int E, int O, int W_Renamed, int I, int u, int S, int C, int OP, int CP, int Q, int PAF, [MarshalAs(UnmanagedType.VBByRefStr)] ref string F);
+		public static extern int CreateFont(int nHeight, int nWidth, int nEscapement, int nOrientation, int fnWeight, int fdwItalic, int fdwUnderline, int fdwStrikeOut, int fdwCharSet, int fdwOutputPrecision, int fdwClipPrecision, int fdwQuality, int fdwPitchAndFamily, [MarshalAs(UnmanagedType.VBByRefStr)] ref string lpszFace);
 		[DllImport("gdi32.dll", EntryPoint = "CreatePen", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
 		public static extern int CreatePen(int nPenStyle, int nWidth, int crColor);
 		[DllImport("gdi32.dll", EntryPoint = "CreateSolidBrush", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
