@@ -39,7 +39,7 @@ namespace SnapEDASearch
                 {
                     filePath = Path.Combine(folder, Path.GetFileName(uri.Path));
                     // FileMode.Create overwrites an existing file of the same name in the folder.
-                    using (FileStream fileStream = new FileStream(filePath, System.IO.FileMode.Create))
+                    using (FileStream fileStream = new FileStream(filePath, FileMode.Create))
                     {
                         await response.Content.CopyToAsync(fileStream);
                     }

@@ -16,7 +16,7 @@ namespace SnapEDASearch
             {
                 // FileMode.Create truncates an existing file, so no longer old content trails the
                 // new data.
-                using (var fs = new FileStream(Path.Combine(folder, fileName), System.IO.FileMode.Create))
+                using (var fs = new FileStream(Path.Combine(folder, fileName), FileMode.Create))
                 {
                     var serializer = new DataContractSerializer(typeof(T));
                     serializer.WriteObject(fs, objectToSerialize);
@@ -49,8 +49,7 @@ namespace SnapEDASearch
             }
             catch
             {
-                objectToDeserialize = default(T);
-                return objectToDeserialize;
+                return default(T);
             }
             return objectToDeserialize;
         }

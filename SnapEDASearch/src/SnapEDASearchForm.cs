@@ -370,7 +370,7 @@ namespace SnapEDASearch
                           <td class=""part"" > {0}</td>
                           <td class=""average-price"" >{1}</td>
                       </tr>
-      ", new object[] { System.Web.HttpUtility.HtmlEncode(priceObj[0]), System.Web.HttpUtility.HtmlEncode(priceObj[1]) }) + " ";
+      ", System.Web.HttpUtility.HtmlEncode(priceObj[0]), System.Web.HttpUtility.HtmlEncode(priceObj[1])) + " ";
           }
           priceListsPrices = string.Format(@"
                     <tbody>
@@ -413,7 +413,7 @@ namespace SnapEDASearch
                           <td class=""part"" > {0}</td>
                           <td class=""average-price"" >{1}</td>
                       </tr>
-      ", new object[] {"-", "-" }) + " ";
+      ", "-", "-") + " ";
           priceListsPrices = string.Format(@"
                     <tbody>
                       {0}
@@ -441,7 +441,7 @@ namespace SnapEDASearch
       catch
       {
         DetailWebBrowser.DocumentText = SnapEDAPageGenerator.GenerateDetailPage(null, "Error", "An error occured. Please try again.", null, false);
-        RefreshLayoutForm(SearchOnlyScreenWidth + 282, LabelOffset);
+        RefreshLayoutForm(SearchOnlyScreenWidth + LabelOffset, LabelOffset);
       }
     }
 
@@ -449,29 +449,29 @@ namespace SnapEDASearch
     {
       try
       {
-        if (((Result)CurrentSearchResult.Featured).Models == null)
+        if (CurrentSearchResult.Featured.Models == null)
         {
           SearchInformation featuredResult;
 
-          if (PagesCache.ContainsKey((((Result)CurrentSearchResult.Featured).Part_Number, 1)))
+          if (PagesCache.ContainsKey((CurrentSearchResult.Featured.Part_Number, 1)))
           {
-            featuredResult = PagesCache[(((Result)CurrentSearchResult.Featured).Part_Number, 1)];
+            featuredResult = PagesCache[(CurrentSearchResult.Featured.Part_Number, 1)];
           }
           else
           {
-            featuredResult = await RESTfulAPICalls.PaginatedSearch(System.Web.HttpUtility.UrlEncode(((Result)CurrentSearchResult.Featured).Part_Number), 1);
+            featuredResult = await RESTfulAPICalls.PaginatedSearch(System.Web.HttpUtility.UrlEncode(CurrentSearchResult.Featured.Part_Number), 1);
 
             if (featuredResult.Hits > 0)
             {
-              PagesCache.Add((((Result)CurrentSearchResult.Featured).Part_Number, 1), featuredResult);
+              PagesCache.Add((CurrentSearchResult.Featured.Part_Number, 1), featuredResult);
             }
           }
 
-          Result currentResult = featuredResult?.Results?.Where(item => item.Part_Number == ((Result)CurrentSearchResult.Featured).Part_Number)?.FirstOrDefault();
+          Result currentResult = featuredResult?.Results?.Where(item => item.Part_Number == CurrentSearchResult.Featured.Part_Number)?.FirstOrDefault();
 
           if (currentResult != null)
           {
-            ((Result)CurrentSearchResult.Featured).Models = currentResult.Models;
+            CurrentSearchResult.Featured.Models = currentResult.Models;
           }
         }
 
@@ -576,7 +576,7 @@ namespace SnapEDASearch
       try
       {
         this.user = null;
-        File.Delete(System.IO.Path.Combine(Path.GetTempPath(), Properties.Resources.UserInformationSerializationFileName));
+        File.Delete(Path.Combine(Path.GetTempPath(), Properties.Resources.UserInformationSerializationFileName));
       }
       catch { 
         //Intentionally empty

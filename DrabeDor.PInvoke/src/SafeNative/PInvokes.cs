@@ -406,8 +406,7 @@ namespace DrabeDor.PInvoke.SafeNative
 			GCHandle outputHandle = GCHandle.Alloc(lpOutput, GCHandleType.Pinned);
 			try
 			{
-				IntPtr lpOutput2 = outputHandle.AddrOfPinnedObject();
-				result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, lpOutput2, new IntPtr(lpDevMode));
+				result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, outputHandle.AddrOfPinnedObject(), new IntPtr(lpDevMode));
 			}
 			finally
 			{
@@ -455,11 +454,10 @@ namespace DrabeDor.PInvoke.SafeNative
 			{
 				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 				long bufferAddress = buffer.ToInt64();
-				int num2 = numberOfStrings - 1;
 				// The native query runs again on every pass, and result keeps the value from the
 				// last call. With numberOfStrings of 0 the loop never runs, so result stays 0 and
 				// lpOutput becomes empty.
-				for (int i = 0; i <= num2; i = checked(i + 1))
+				for (int i = 0; i <= numberOfStrings - 1; i = checked(i + 1))
 				{
 					result = UnsafeNative.winspool.DeviceCapabilities(ref lpsDeviceName, ref lpPort, iIndex, buffer, new IntPtr(lpDevMode));
 					// Slot i starts at byte i * stringSize, so 3 slots of 64 start at 0, 64 and
@@ -468,7 +466,7 @@ namespace DrabeDor.PInvoke.SafeNative
 					// the output stays fixed-width: 3 * 64 = 192 characters. The address is kept
 					// whole in 64 bits, and the checked arithmetic throws OverflowException
 					// instead of wrapping it.
-					stringBuilder.Append(Marshal.PtrToStringAnsi(new IntPtr(checked(bufferAddress + checked(i * stringSize))), stringSize).Split(Strings.Chr(0))[0].PadRight(stringSize, Strings.Chr(0)));
+					stringBuilder.Append(Marshal.PtrToStringAnsi(new IntPtr(checked(bufferAddress + i * stringSize)), stringSize).Split(Strings.Chr(0))[0].PadRight(stringSize, Strings.Chr(0)));
 				}
 				lpOutput = stringBuilder.ToString();
 			}
@@ -555,7 +553,7 @@ namespace DrabeDor.PInvoke.UnsafeNative
 				{
 					// This writes into the existing array, so the instance must come from
 					// CreateInstance or Clone for the array to exist.
-					UpgradeHelpers.Helpers.ArraysHelper.CopyStringToCharArray((char[])this._szCSDVersion, (string)value);
+					UpgradeHelpers.Helpers.ArraysHelper.CopyStringToCharArray(this._szCSDVersion, value);
 				}
 			}
 
@@ -578,7 +576,7 @@ namespace DrabeDor.PInvoke.UnsafeNative
 				Structures.OSVERSIONINFO.InitStruct(ref result, false);
 				// Clone takes a new array and copies the 128 characters into it, so the copy and
 				// the original never share one buffer.
-				Array.Copy((Array)this._szCSDVersion, (Array)result._szCSDVersion, 128);
+				Array.Copy(this._szCSDVersion, result._szCSDVersion, 128);
 				return result;
 			}
 		}

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
-using static System.String;
 
 namespace Eagle
 {
@@ -157,9 +156,9 @@ namespace Eagle
             {
                 var connect = new Eagle.Connect
                 {
-                    Gate = xElement.Attribute("gate")?.Value?.ToString().Trim(),
-                    Pin = xElement.Attribute(AttributePin)?.Value?.ToString().Trim(),
-                    Pad = xElement.Attribute(AttributePad)?.Value?.ToString().Trim()
+                    Gate = xElement.Attribute(AttributeGate)?.Value?.Trim(),
+                    Pin = xElement.Attribute(AttributePin)?.Value?.Trim(),
+                    Pad = xElement.Attribute(AttributePad)?.Value?.Trim()
                 };
 
                 if (processingSymbol)
@@ -167,10 +166,9 @@ namespace Eagle
                     // Number is a short, so in an unchecked context it wraps to negative after
                     // 32767 entries.
                     connect.Number = number++;
-                    // Inside this branch processingSymbol is always true, so the key is always
-                    // (Gate, Pin). Dictionary.Add throws ArgumentException if the same gate and
-                    // pin appear twice in one device.
-                    connects.Add((connect.Gate, processingSymbol ? connect.Pin : connect.Pad), connect);
+                    // Dictionary.Add throws ArgumentException if the same gate and pin appear
+                    // twice in one device.
+                    connects.Add((connect.Gate, connect.Pin), connect);
                 }
                 else
                 {
