@@ -128,9 +128,9 @@ namespace Eagle
             }
         }
         
-        public static void ProcessDevicesFromEagleXMLFile(List<Device> devices, IEnumerable<XElement> eagleXMLFileDevice, bool processingSymbol = true)
+        public static void ProcessDevicesFromEagleXMLFile(List<Device> devices, IEnumerable<XElement> eagleXMLFileDevices, bool processingSymbol = true)
         {
-            foreach (var xElement in eagleXMLFileDevice)
+            foreach (var xElement in eagleXMLFileDevices)
             {
                 var device = new Eagle.Device
                 {
@@ -192,9 +192,9 @@ namespace Eagle
             }
         }
 
-        public static void ProcessTechnologiesFromEagleXMLFile(List<Technology> technologies, IEnumerable<XElement> eagleXMLFileTechnology)
+        public static void ProcessTechnologiesFromEagleXMLFile(List<Technology> technologies, IEnumerable<XElement> eagleXMLFileTechnologies)
         {
-            foreach (var xElement in eagleXMLFileTechnology)
+            foreach (var xElement in eagleXMLFileTechnologies)
             {
                 var technology = new Technology
                 {
